@@ -87,11 +87,11 @@ public class AdManager : MonoBehaviour
 	
 	public static void HideBanner()
 	{
-		
+		AdMobController.Instance.HideBanner();
 	}
 	
 	public static void ShowBanner()
 	{
-		
+		AdMobController.Instance.ShowBanner();
 	}
 }
