@@ -205,6 +205,7 @@ public class JobTests : Play
 		Assert.False(Obj("state").activeSelf);
 		Host.Key(KeyCode.Tab);
 		Host.Frame();
+		Assert.True(Obj("state").activeSelf);
 		Assert.StartsWith("1\nnull=1   day=1\nchar=anon   lasttext=0\nd1=1   d2=0\n", Text("state"));
 		Host.Key(KeyCode.Tab);
 		Host.Frame();

@@ -130,5 +130,9 @@ public class RuleTests : Play
 		Obj("slot2").GetComponent<TextMesh>().text = "tLoad";
 		Send("slot2", "TranslateFromStart");
 		Assert.Equal("Load game 2", Text("slot2"));
+		Open("credits", 0.1f);
+		Obj("tCredits").GetComponent<TextMesh>().text = "tExit";
+		Send("tCredits", "TranslateFromStart");
+		Assert.Equal("Exit", Text("tCredits"));
 	}
 }
