@@ -1,4 +1,3 @@
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -38,7 +37,7 @@ public class JobTests : Play
 		Assert.Equal("Nowa gra", Text("tNewGame"));
 		Assert.Equal("tUnknown", Trl.Get("tUnknown"));
 		Host.Reset();
-		typeof(Trl).GetField("initialized", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, false);
+		ForgetLanguage();
 		Assert.Equal("PL", Trl.ID());
 		Assert.Equal("Wyjście", Trl.Get("tExit"));
 	}

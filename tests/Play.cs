@@ -25,7 +25,7 @@ public abstract class Play : IDisposable
 		CultureInfo.CurrentUICulture = CultureInfo.InvariantCulture;
 		Host.Reset();
 		Scenes.Register();
-		typeof(Trl).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		ForgetLanguage();
 		loadJPG.loading = false;
 		AdManager.ResetTime();
 		AdMobController.Instance = new AdMobController();
@@ -38,6 +38,9 @@ public abstract class Play : IDisposable
 		Directory.SetCurrentDirectory(root);
 		Directory.Delete(dir, true);
 	}
+
+	/// <summary>Trl loads its table afresh at its next use, as in a new run.</summary>
+	protected static void ForgetLanguage() { typeof(Trl).GetField("initialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false); }
 
 	static string FindRoot(string d) { return Directory.Exists(Path.Combine(d, "Assets")) ? d : FindRoot(Path.GetDirectoryName(d)); }
 
