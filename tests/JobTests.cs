@@ -13,8 +13,8 @@ public class JobTests : Play
 		Assert.Equal("start", Host.scene);
 		Host.Run(0.2f);
 		Assert.Equal("menu", Host.scene);
-		Assert.NotNull(Obj("app").GetComponent<MUI_AutoRotation>());
-		Assert.NotNull(Obj("ads").GetComponent<AdManager>());
+		Assert.NotNull(Get<MUI_AutoRotation>("app"));
+		Assert.NotNull(Get<AdManager>("ads"));
 	}
 
 	[Fact]

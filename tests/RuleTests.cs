@@ -127,11 +127,11 @@ public class RuleTests : Play
 		Assert.Equal("Exit", Trl.Get("tExit"));
 		Assert.Equal("PL", PlayerPrefs.GetString("Language"));
 		Open("load", 0.1f);
-		Obj("slot2").GetComponent<TextMesh>().text = "tLoad";
+		Get<TextMesh>("slot2").text = "tLoad";
 		Send("slot2", "TranslateFromStart");
 		Assert.Equal("Load game 2", Text("slot2"));
 		Open("credits", 0.1f);
-		Obj("tCredits").GetComponent<TextMesh>().text = "tExit";
+		Get<TextMesh>("tCredits").text = "tExit";
 		Send("tCredits", "TranslateFromStart");
 		Assert.Equal("Exit", Text("tCredits"));
 	}
