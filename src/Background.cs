@@ -148,8 +148,8 @@ public class Backgrounds : MonoBehaviour
 	
 	public virtual void ParseText(string t)
 	{
-		// A trailing newline leaves an empty last line, which then fails to parse.
-		string[] cell = t.Split("\n"[0]);
+		// A trailing newline is dropped, so it leaves no empty last line to parse.
+		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
 		
 		background = new Background[cell.Length]; 
 		for(int i=0;i<cell.Length;i++)

@@ -86,7 +86,7 @@ public class Characters : MonoBehaviour
 	
 	public virtual void ParseText(string t)
 	{
-		string[] cell = t.Split("\n"[0]);
+		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
 		int i = 0;
 		character = new Character[cell.Length];
 		for(int k=0;k<character.Length;k++)
@@ -97,13 +97,14 @@ public class Characters : MonoBehaviour
 		}
 	}
 	
-	public virtual void GetSaveString()
+	public virtual string GetSaveString()
 	{
 		string s = string.Empty;
 		foreach(Character c in this.character)
 		{
 			s += c.GetSaveString()+"\n";
 		}
+		return s;
 	}
 	
 	public virtual void Hide()

@@ -139,7 +139,7 @@ public class ClickAreas : MonoBehaviour
 	
 	public virtual void ParseText(string t)
 	{
-		string[] cell = t.Split("\n"[0]);
+		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
 		int i = 0;
 		this.area = new ClickArea[cell.Length];
 		for(int k=0;k<this.area.Length;k++)
@@ -150,13 +150,14 @@ public class ClickAreas : MonoBehaviour
 		}
 	}
 	
-	public virtual void GetSaveString()
+	public virtual string GetSaveString()
 	{
 		string s = string.Empty;
 		foreach(ClickArea c in this.area)
 		{
 			s += c.GetSaveString()+"\n";
 		}
+		return s;
 	}
 
 	public virtual void Proceed(Global global)

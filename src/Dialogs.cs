@@ -37,9 +37,8 @@ public class Dialogs : MonoBehaviour
 	
 	public void ParseText(string t)
 	{
-		// One Dialog per line of the data file; a trailing newline still produces a Dialog from
-		// the empty last line.
-		string[] dlist = t.Split("\n"[0]);
+		// One Dialog per line of the data file; a trailing newline adds no empty last line.
+		string[] dlist = t.TrimEnd('\r', '\n').Split("\n"[0]);
 		dialog = new Dialog[dlist.Length];
 		int n = 0;
 		for (int i = 0; i < dialog.Length; i++) {
@@ -49,12 +48,13 @@ public class Dialogs : MonoBehaviour
 		}
 	}
 
-	public void GetSaveString()
+	public string GetSaveString()
 	{
 		string s = string.Empty;
 		foreach (Dialog d in dialog) {
 			s += d.GetSaveString() + "\n";
 		}
+		return s;
 	}
 	
 	public bool Busy()
@@ -91,7 +91,7 @@ public class Dialogs : MonoBehaviour
 				// load
 				TextAsset txt = Resources.Load(Trl.ID() + "/" + dialog[i].fileName) as TextAsset;
 				if (txt) {
-					linesList = txt.text.Split("\n"[0]);
+					linesList = txt.text.TrimEnd('\r', '\n').Split("\n"[0]);
 					tm.text = txt.text;
 					charName.gameObject.SetActive(true);
 					charName.text = global.GetCharacterName();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 [System.Serializable]
 public class NodeManager : MonoBehaviour {
@@ -133,7 +134,7 @@ public class NodeManager : MonoBehaviour {
 		for(int i=0;i<node.Length;i++)
 		{
 			if(node[i])
-				f		+=	i.ToString()+","+node[i].transform.position.x+","+node[i].transform.position.y+"\n";
+				f		+=	i.ToString()+","+node[i].transform.position.x.ToString(CultureInfo.InvariantCulture)+","+node[i].transform.position.y.ToString(CultureInfo.InvariantCulture)+"\n";
 		}
 		System.IO.File.WriteAllText("Assets/Resources/NodePosition.txt",f);
 	}
@@ -149,8 +150,8 @@ public class NodeManager : MonoBehaviour {
 		{
 			string[]	dtr		=	dta[i].Split(',');
 			int		num		=	int.Parse(dtr[0]);
-			float	posx	=	float.Parse(dtr[1]);
-			float	posy	=	float.Parse(dtr[2]);
+			float	posx	=	float.Parse(dtr[1], CultureInfo.InvariantCulture);
+			float	posy	=	float.Parse(dtr[2], CultureInfo.InvariantCulture);
 			// Saved indices whose node is null are ignored.
 			if(node[num])
 			{

@@ -22,10 +22,9 @@ public class Sounds : MonoBehaviour {
 	
 	public	void	ParseText(string	t)
 	{
-		string[]	f	=	t.Split('\n');
+		string[]	f	=	t.TrimEnd('\r', '\n').Split('\n');
 		int i	=	0;
-		// One Sound per line, so a trailing newline in the file yields an extra entry that must
-		// still parse.
+		// One Sound per line; a trailing newline in the file yields no extra entry.
 		sound	=	new	Sound[f.Length];
 		for(int s	=	0;	s	<	sound.Length;	s++)
 		{

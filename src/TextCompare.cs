@@ -22,7 +22,7 @@ public class TextCompare : MonoBehaviour
         {
             return;
         }
-        string[] strArray = asset.text.Split('\n');
+        string[] strArray = asset.text.TrimEnd('\r', '\n').Split('\n');
         fileName = new string[strArray.Length];
         int index = 0;
         while (index < strArray.Length)

@@ -56,6 +56,7 @@ public class JobTests : Play
 	[Fact]
 	public void SceneShowsPictureAndPortraitsAndPlaysItsSoundIgnoringClicks()
 	{
+		EndWithNewline("Data/background_default", "Data/button", "Data/character_default", "Data/global_default", "Data/sound_default", "Data/text_default");
 		Trl.SetLanguage("PL");
 		Game(1);
 		Assert.Equal("pl/day1.jpg", Picture("game"));
@@ -73,11 +74,13 @@ public class JobTests : Play
 		Assert.False(Get<DarkenPulse>("game").pulse);
 		Game(3);
 		Assert.True(Get<DarkenPulse>("game").pulse);
+		Assert.DoesNotContain("Error", log.ToString());
 	}
 
 	[Fact]
 	public void DialogPagesThroughItsTextAndChangesTheState()
 	{
+		EndWithNewline("EN/intro");
 		Game(1);
 		Assert.StartsWith("The first morning of autumn.\n", Text("dialog"));
 		Assert.Equal(6, Text("dialog").Split('\n').Length - 1);
@@ -246,6 +249,7 @@ public class JobTests : Play
 	[Fact]
 	public void TextCheckReportsLineCountsEmptyPolishLinesAndMissingEnglishFiles()
 	{
+		EndWithNewline("Data/text_default");
 		Write("PL/park", "W parku jest cicho.");
 		Write("PL/intro", File.ReadAllText("Assets/Resources/PL/intro.txt").Replace("Deszcz stuka w okno,", ""));
 		File.Delete("Assets/Resources/EN/station.txt");

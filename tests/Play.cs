@@ -62,6 +62,8 @@ public abstract class Play : IDisposable
 	protected static Global State { get { return Get<Global>("game"); } }
 	protected static string Value(string id) { return State.data.GetByID(id).text; }
 	protected static void Write(string resource, string text) { File.WriteAllText("Assets/Resources/" + resource + ".txt", text); }
+	/// <summary>Ends the files with a newline, as editors save them.</summary>
+	protected static void EndWithNewline(params string[] resources) { foreach (string r in resources) File.AppendAllText("Assets/Resources/" + r + ".txt", "\n"); }
 
 	/// <summary>What a button does: the message to the object, then one frame.</summary>
 	protected static void Send(string name, string message, object value = null)
