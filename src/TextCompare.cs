@@ -6,10 +6,6 @@ public class TextCompare : MonoBehaviour
 {
     public string[] fileName;
 
-    public TextCompare()
-    {
-    }
-
     public virtual void Start()
     {
         Test();
@@ -18,57 +14,57 @@ public class TextCompare : MonoBehaviour
     public virtual void Test()
     {
         TextAsset asset = Resources.Load("Data/text_default") as TextAsset;
-        if (!(bool) asset)
+        if (!asset)
         {
             return;
         }
-        string[] strArray = asset.text.TrimEnd('\r', '\n').Split('\n');
-        fileName = new string[strArray.Length];
+        string[] lines = asset.text.TrimEnd('\r', '\n').Split('\n');
+        fileName = new string[lines.Length];
         int index = 0;
-        while (index < strArray.Length)
+        while (index < lines.Length)
         {
-            string[] strArray2 = strArray[index].Split('\t');
+            string[] cells = lines[index].Split('\t');
             // Each row needs a tab, because column two is the file name; a row without one throws.
             // Spaces are stripped from the name.
-            fileName[index] = strArray2[1].Replace(" ", string.Empty);
+            fileName[index] = cells[1].Replace(" ", string.Empty);
             index++;
         }
         index = 0;
-        for (; index < strArray.Length; index++)
+        for (; index < lines.Length; index++)
         {
-            TextAsset asset2 = Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("PL/", fileName[index])) as TextAsset;
-            TextAsset asset3 = Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("EN/", fileName[index])) as TextAsset;
-            if (!(bool) asset2)
+            TextAsset plAsset = Resources.Load("PL/" + fileName[index]) as TextAsset;
+            TextAsset enAsset = Resources.Load("EN/" + fileName[index]) as TextAsset;
+            if (!plAsset)
             {
                 continue;
             }
             // Reached only with a Polish file, so this branch means the English file exists too;
             // otherwise the else logs it as missing.
-            if (!((bool) asset2 && !(bool) asset3))
+            if (!(plAsset && !enAsset))
             {
-                string[] strArray3 = asset2.text.Split('\n');
-                string[] strArray4 = asset3.text.Split('\n');
-                if (strArray3.Length != strArray4.Length)
+                string[] plLines = plAsset.text.Split('\n');
+                string[] enLines = enAsset.text.Split('\n');
+                if (plLines.Length != enLines.Length)
                 {
-                    Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(" Error! lines amount not equal in file: [", fileName[index]), "]"));
+                    Debug.LogError(" Error! lines amount not equal in file: [" + fileName[index] + "]");
                 }
                 else
                 {
-                    for (int i = 0; i < strArray3.Length; i++)
+                    for (int i = 0; i < plLines.Length; i++)
                     {
                         // Under two characters counts as empty, so a stray '\r' still reads as
                         // blank. The English line must exceed two, so exactly two is ignored.
-                        if (strArray3[i].Length < 2 && strArray4[i].Length > 2)
+                        if (plLines[i].Length < 2 && enLines[i].Length > 2)
                         {
                             // Reported line numbers are one-based.
-                            Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("File ", fileName[index]), " line difference in line "), (object) (i + 1)));
+                            Debug.LogError("File " + fileName[index] + " line difference in line " + (i + 1));
                         }
                     }
                 }
             }
             else
             {
-                Debug.LogError(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition("FileNotFound: [Resources/EN/", fileName[index]), "]"));
+                Debug.LogError("FileNotFound: [Resources/EN/" + fileName[index] + "]");
             }
         }
     }
