@@ -12,7 +12,7 @@ public class DataPair
 		// "null" and "1".
 		if(t.Length > 3)
 		{
-			string[] pair = t.Split("="[0]);
+			string[] pair = t.Split('=');
 			if(pair.Length == 2)
 			{
 				this.id   = pair[0];
@@ -149,7 +149,7 @@ public class Backgrounds : MonoBehaviour
 	public virtual void ParseText(string t)
 	{
 		// A trailing newline is dropped, so it leaves no empty last line to parse.
-		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
+		string[] cell = t.TrimEnd('\r', '\n').Split('\n');
 		
 		background = new Background[cell.Length]; 
 		for(int i=0;i<cell.Length;i++)

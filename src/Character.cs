@@ -86,7 +86,7 @@ public class Characters : MonoBehaviour
 	
 	public virtual void ParseText(string t)
 	{
-		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
+		string[] cell = t.TrimEnd('\r', '\n').Split('\n');
 		int i = 0;
 		character = new Character[cell.Length];
 		for(int k=0;k<character.Length;k++)

@@ -139,7 +139,7 @@ public class ClickAreas : MonoBehaviour
 	
 	public virtual void ParseText(string t)
 	{
-		string[] cell = t.TrimEnd('\r', '\n').Split("\n"[0]);
+		string[] cell = t.TrimEnd('\r', '\n').Split('\n');
 		int i = 0;
 		this.area = new ClickArea[cell.Length];
 		for(int k=0;k<this.area.Length;k++)

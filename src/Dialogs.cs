@@ -38,7 +38,7 @@ public class Dialogs : MonoBehaviour
 	public void ParseText(string t)
 	{
 		// One Dialog per line of the data file; a trailing newline adds no empty last line.
-		string[] dlist = t.TrimEnd('\r', '\n').Split("\n"[0]);
+		string[] dlist = t.TrimEnd('\r', '\n').Split('\n');
 		dialog = new Dialog[dlist.Length];
 		int n = 0;
 		for (int i = 0; i < dialog.Length; i++) {
@@ -91,7 +91,7 @@ public class Dialogs : MonoBehaviour
 				// load
 				TextAsset txt = Resources.Load(Trl.ID() + "/" + dialog[i].fileName) as TextAsset;
 				if (txt) {
-					linesList = txt.text.TrimEnd('\r', '\n').Split("\n"[0]);
+					linesList = txt.text.TrimEnd('\r', '\n').Split('\n');
 					tm.text = txt.text;
 					charName.gameObject.SetActive(true);
 					charName.text = global.GetCharacterName();

@@ -41,7 +41,7 @@ public class Global : MonoBehaviour
 		// Spaces become tabs so every entry line is tab-separated before parsing.
 		t = t.Replace(" ", "\t");
 		t = t.Replace("\r", string.Empty);
-		string[] tlist = t.TrimEnd('\n').Split("\n"[0]);
+		string[] tlist = t.TrimEnd('\n').Split('\n');
 		// The first line is the background number; each later line becomes one data entry.
 		bkgNum = int.Parse(tlist[0]);
 

@@ -13,7 +13,7 @@ public class LineParser : MonoBehaviour
 		text = text.Replace("  ", " ");
 		text = text.Replace("  ", " ");
 		text = text.Replace("  ", " ");
-		return text.Split(" "[0]);		
+		return text.Split(' ');		
 	}
 	
 	public void Main()
