@@ -158,8 +158,4 @@ public class Dialogs : MonoBehaviour
 		tm.gameObject.SetActive(false);
 	}
 	
-	public void Main()
-	{
-	}
-	
 }

@@ -53,8 +53,4 @@ public class FadeInOut : MonoBehaviour
 			}
 		}
 	}
-		
-	public void Main()
-	{
-	}
 }

@@ -152,8 +152,4 @@ public class GameFlow : MonoBehaviour
 			Application.LoadLevel("game");
 		}
 	}
-	
-	public void Main()
-	{
-	}
 }

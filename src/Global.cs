@@ -95,8 +95,4 @@ public class Global : MonoBehaviour
 	public void Save()
 	{
 	}
-	
-	public void Main()
-	{
-	}
 }

@@ -15,8 +15,4 @@ public class LineParser : MonoBehaviour
 		text = text.Replace("  ", " ");
 		return text.Split(' ');		
 	}
-	
-	public void Main()
-	{
-	}
 }

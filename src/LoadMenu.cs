@@ -26,8 +26,4 @@ public class LoadMenu : MonoBehaviour
 		Application.LoadLevel("menu");		
 	}
 	
-	public void Main()
-	{
-	}
-	
 }

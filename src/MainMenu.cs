@@ -55,8 +55,4 @@ public class MainMenu : MonoBehaviour
 		yield return new WaitForSeconds(1);
 		Application.Quit();
 	}
-	
-	public void Main()
-	{
-	}
 }

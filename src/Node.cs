@@ -29,8 +29,4 @@ public class Node : MonoBehaviour
 	{
 		return bkg.num;
 	}
-	
-	public void Main()
-	{
-	}
 }
