@@ -56,11 +56,7 @@ public class AdManager : MonoBehaviour
 	
 	public static bool IsVendorReady(int i)
 	{
-		bool b = false;
-		
-		b = AdMobController.Instance.IsInterstitialReady();
-
-		return b;
+		return AdMobController.Instance.IsInterstitialReady();
 	}
 	
 	public static void ResetTime()

@@ -126,10 +126,10 @@ public class Background
 	{
 		// Assumes the file name has at least three characters.
 		if(this.fileName[0] == 'd' && this.fileName[1] == 'a' && this.fileName[2] == 'y')
-		{return Trl.ID().ToLower()+"/"+fileName;;}
+		{return Trl.ID().ToLower()+"/"+fileName;}
 		
 		if(this.fileName == "kilkadni.jpg" || this.fileName == "koniec.jpg")
-		{return Trl.ID().ToLower()+"/"+fileName;;}
+		{return Trl.ID().ToLower()+"/"+fileName;}
 		
 		return "bg/"+fileName;
 	}

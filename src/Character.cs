@@ -87,13 +87,11 @@ public class Characters : MonoBehaviour
 	public virtual void ParseText(string t)
 	{
 		string[] cell = t.TrimEnd('\r', '\n').Split('\n');
-		int i = 0;
 		character = new Character[cell.Length];
 		for(int k=0;k<character.Length;k++)
 		{
 			character[k] = new Character();
-			character[k].ParseText(cell[i]);
-			i++;
+			character[k].ParseText(cell[k]);
 		}
 	}
 	

@@ -65,18 +65,12 @@ public class ClickArea
 	}
 	public virtual Vector3 GetScreenPos()
 	{
-		
-		float scale = (float)Screen.height/760f;
-		int    ww =Screen.height*4/3;
-		
-		int blackW = (Screen.width-ww)/2;
-		
 		// Area centre as an offset from -0.5 to 0.5 on a unit quad; y is inverted to match the
 		// flipped design space.
 		float px = -0.5f+(float)(x+(w/2))/1024f;
 		float py =  0.5f-(float)(y+(h/2))/768;
 		
-		return new Vector3(px,py,(float)(-1));
+		return new Vector3(px,py,-1f);
 	}
 	
 	public virtual Vector3 GetScale()
@@ -140,13 +134,11 @@ public class ClickAreas : MonoBehaviour
 	public virtual void ParseText(string t)
 	{
 		string[] cell = t.TrimEnd('\r', '\n').Split('\n');
-		int i = 0;
 		this.area = new ClickArea[cell.Length];
 		for(int k=0;k<this.area.Length;k++)
 		{ 
 			this.area[k] = new ClickArea();
-			this.area[k].ParseText(cell[i]);
-			i++;
+			this.area[k].ParseText(cell[k]);
 		}
 	}
 	

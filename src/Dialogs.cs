@@ -40,11 +40,9 @@ public class Dialogs : MonoBehaviour
 		// One Dialog per line of the data file; a trailing newline adds no empty last line.
 		string[] dlist = t.TrimEnd('\r', '\n').Split('\n');
 		dialog = new Dialog[dlist.Length];
-		int n = 0;
 		for (int i = 0; i < dialog.Length; i++) {
 			dialog[i] = new Dialog();
-			dialog[i].ParseText(dlist[n]);
-			n += 1;
+			dialog[i].ParseText(dlist[i]);
 		}
 	}
 

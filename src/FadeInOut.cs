@@ -34,9 +34,9 @@ public class FadeInOut : MonoBehaviour
 	public void OnGUI()
 	{
 		if(isActive) {
-			var normalizedTime = Time.time - StartTime;
+			var elapsed = Time.time - StartTime;
 			
-			if(normalizedTime <= duration) {
+			if(elapsed <= duration) {
 				// Alpha runs from 1 to 0 when fading in and 0 to 1 when fading out over duration
 				// seconds; with a duration of 1, half a second in gives 0.5.
 				if (fadeIn) color.a = Mathf.Lerp(1f, 0, (Time.time-StartTime)/duration);

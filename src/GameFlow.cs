@@ -136,10 +136,9 @@ public class GameFlow : MonoBehaviour
 	
 	public void Save()
 	{
-		int s = saveSlot;
-		PlayerPrefs.SetString("saveSlot" + s, global.GetSaveString());
-		PlayerPrefs.SetString("saveSlotBkg" + s, bkgFileName);
-		PlayerPrefs.SetString("saveSlotDescr" + s, global.GetSaveDescription());
+		PlayerPrefs.SetString("saveSlot" + saveSlot, global.GetSaveString());
+		PlayerPrefs.SetString("saveSlotBkg" + saveSlot, bkgFileName);
+		PlayerPrefs.SetString("saveSlotDescr" + saveSlot, global.GetSaveDescription());
 		PlayerPrefs.Save();
 	}
 	

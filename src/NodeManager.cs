@@ -157,8 +157,6 @@ public class NodeManager : MonoBehaviour {
 			{
 				Vector3	pos = node[num].transform.position;
 				pos.x = posx;
-				node[num].transform.position = pos;
-				pos = node[num].transform.position;
 				pos.y = posy;
 				node[num].transform.position = pos;
 			}

@@ -23,14 +23,12 @@ public class Sounds : MonoBehaviour {
 	public	void	ParseText(string	t)
 	{
 		string[]	f	=	t.TrimEnd('\r', '\n').Split('\n');
-		int i	=	0;
 		// One Sound per line; a trailing newline in the file yields no extra entry.
 		sound	=	new	Sound[f.Length];
 		for(int s	=	0;	s	<	sound.Length;	s++)
 		{
 			sound[s]	=	new Sound();
-			sound[s].ParseText(f[i]);
-			i++;
+			sound[s].ParseText(f[s]);
 		}
 	}
 	

@@ -50,10 +50,7 @@ public partial class Trl : MonoBehaviour {
 	{
 		if(!initialized)	Init();
 		if(data.ContainsKey(key))
-		{
-			string s = data[key] as string;
-			return s;
-		}
+			return data[key] as string;
 		else
 			return key; 
 	}
