@@ -39,8 +39,8 @@ public class FadeInOut : MonoBehaviour
 			if(elapsed <= duration) {
 				// Alpha runs from 1 to 0 when fading in and 0 to 1 when fading out over duration
 				// seconds; with a duration of 1, half a second in gives 0.5.
-				if (fadeIn) color.a = Mathf.Lerp(1f, 0, (Time.time-StartTime)/duration);
-				else color.a = Mathf.Lerp(0 , 1f, (Time.time-StartTime)/duration);
+				if (fadeIn) color.a = Mathf.Lerp(1f, 0, elapsed/duration);
+				else color.a = Mathf.Lerp(0 , 1f, elapsed/duration);
 		 
 				theTexture.SetPixel(0, 0, color);
 				theTexture.Apply();
